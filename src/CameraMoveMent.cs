@@ -1,6 +1,17 @@
 using UnityEngine;
 using UnityEngine.Rendering.Universal;
 
+[System.Serializable]
+public class CameraRegion
+{
+    public Vector2 Pos;
+    public Vector2 Size;
+    public bool XIsLock;
+    public float LockXPos;
+    public bool YIsLock;
+    public float LockYPos;
+    public Color ArrayGizmoColor;
+}
 public class CameraMoveMent : MonoBehaviour
 {
     [SerializeField] CameraRegion[] MovementLimitArray;

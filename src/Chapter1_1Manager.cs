@@ -1,5 +1,16 @@
 using UnityEngine;
 
+[System.Serializable]
+public class Spawn
+{
+    public SpawnEnemy[] Step;
+}
+[System.Serializable]
+public class SpawnEnemy
+{
+    public GameObject Enemy;
+    public Transform Point;
+}
 public class Chapter1_1Manager : MonoBehaviour
 {
     [SerializeField] private int SpawnStep;

@@ -1,5 +1,11 @@
 using UnityEngine;
 
+[System.Serializable]
+public class MinMaxFloat
+{
+    public float Min;
+    public float Max;
+}
 public class EnemyMove : MonoBehaviour
 {
     [SerializeField] Vector2 PlayerRangePos;

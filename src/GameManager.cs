@@ -241,8 +241,8 @@ public class GameManager : MonoBehaviour
     public void LoadTime()
     {
         Player = GameObject.Find("Player");
-        // A missing "Time" key yields 0.
-        float Time = PlayerPrefs.GetFloat("Time", 0);
+        // A missing "Time" key yields the player's full Player_time.
+        float Time = PlayerPrefs.GetFloat("Time", Player.GetComponent<PlayerTimer>().Player_time);
         Player.GetComponent<PlayerTimer>().time = Time;
     }
     /// <summary>
