@@ -14,7 +14,7 @@ public static class Scenes
         var platform = Make("Platform", -4, 1.8f);
         platform.tag = "Platform";
         Box(platform, 4, 0.2f);
-        Enemy("Enemy", 17, 0, 30);
+        Enemy("Enemy", 18, 0, 30);
         Make("SpownPoint", 0, 0).AddComponent<SpownPoint>().Set(new { SpownObject = Host.Prefab(Enemy("Enemy", 10, 0, 30)), Player = player });
 
         var knight = Make("Knight", 15, 0);

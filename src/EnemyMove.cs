@@ -109,9 +109,8 @@ public class EnemyMove : MonoBehaviour
     {
         if (IsNewSelect)
         {
-            // The float Random.Range includes its maximum, so adding 1 widens the range. For
-            // example, Min 1 and Max 3 gives waits from 1 to 4 seconds.
-            DelayTime = UnityEngine.Random.Range(MoveDelayTime.Min, MoveDelayTime.Max + 1);
+            // The float Random.Range includes its maximum, so the wait runs from Min to Max.
+            DelayTime = UnityEngine.Random.Range(MoveDelayTime.Min, MoveDelayTime.Max);
             // The integer Random.Range excludes its upper bound, so this yields -1, 0 or 1. A
             // result of 0 makes the enemy stand still for that interval.
             XHender = UnityEngine.Random.Range(-1, 2);

@@ -54,9 +54,8 @@ public class KnightContlloer : MonoBehaviour
         Gizmos.color = Color.red;
         if(AniNumber > 0)
         {
-            // AttackSet is indexed by AniNumber (1 to 4), so it needs at least five entries and
-            // index 0 is never drawn.
-            Gizmos.DrawWireCube(AttackSet[AniNumber].AttackPos, AttackSet[AniNumber].AttackSize);
+            // AniNumber runs 1 to 4, so Attack_n's box is AttackSet[n - 1].
+            Gizmos.DrawWireCube(AttackSet[AniNumber - 1].AttackPos, AttackSet[AniNumber - 1].AttackSize);
         }
     }
 }

@@ -64,7 +64,7 @@ public class SampleSceneTests
         Game.Start("SampleScene");
         var enemy = GameObject.Find("Enemy");
         float farthest = 0;
-        for (int i = 0; i < 160; i++)
+        for (int i = 0; i < 130; i++)
         {
             Game.Do("wait");
             farthest = System.Math.Max(farthest, enemy.transform.position.x);
@@ -87,6 +87,19 @@ public class SampleSceneTests
         Assert.Equal(60 - Host.FrameCount / 60f - 5, timer.time, 0.1);
         Game.Do("D x10");
         Assert.Equal(60 - Host.FrameCount / 60f - 10, timer.time, 0.1);
+    }
+
+    [Fact]
+    public void EnemyWaitsStayWithinMoveDelayTime()
+    {
+        Game.Start("SampleScene");
+        var move = GameObject.Find("Enemy").GetComponent<EnemyMove>();
+        var delay = typeof(EnemyMove).GetField("DelayTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        for (int i = 0; i < 1800; i++)
+        {
+            Game.Do("wait");
+            Assert.InRange((float)delay.GetValue(move), 1, 3);
+        }
     }
 
     [Fact]
