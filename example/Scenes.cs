@@ -19,7 +19,7 @@ public static class Scenes
 
         var knight = Make("Knight", 15, 0);
         var animator = knight.AddComponent<Animator>();
-        for (int i = 1; i <= 4; i++) animator.AddClip("Attack_" + i, 0.5f);
+        for (int i = 1; i <= 4; i++) animator.AddClip("Attack_" + i, 0.4f + i / 10f);
         knight.AddComponent<KnightContlloer>().AttackSet = new[] { Hit(10, 1), Hit(10, 1.2f), Hit(15, 1.4f), Hit(20, 1.6f) };
 
         var canvas = UI("Sample Canvas", null);
@@ -206,7 +206,7 @@ public static class Scenes
     /// <summary>An attack box in front of its owner at mid-height, with knockback away from it.</summary>
     static Attack Hit(float damege, float reach) => new Attack
     {
-        Damege = damege, AttackPos = new Vector2(reach, 0.8f), AttackSize = new Vector2(1.2f, 1), knockbackPower = new Vector2(3, 2),
+        Damege = damege, AttackPos = new Vector2(reach, 0.8f), AttackSize = new Vector2(1.2f, 1), knockbackPower = new Vector2(1.5f, 1),
     };
 
     static void Portal(float x, int number, bool touch)

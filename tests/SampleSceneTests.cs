@@ -119,4 +119,98 @@ public class SampleSceneTests
         Assert.Equal(60, Player.GetComponent<PlayerTimer>().time, 0);
         Assert.Null(GameObject.Find("Enemy(Clone)"));
     }
+    [Fact]
+    public void ComboAttackHitsInFrontGoesOnToAttack2AndKills()
+    {
+        Game.Start("SampleScene");
+        var enemy = GameObject.Find("Enemy").GetComponent<EnemySet>();
+        while (enemy.transform.position.x - Player.transform.position.x > 2) Game.Do("D");
+        Game.Do("wait x20");
+        Game.Do("LeftControl D x6");
+        Assert.Equal(20, enemy.HP);
+        Assert.True(enemy.GetComponent<Rigidbody2D>().linearVelocityX > 0);
+        // The player can't walk during the attack; the enemy is stunned.
+        Game.Do("D x9");
+        Assert.True(Body.linearVelocityX < 0.5f);
+        Assert.True(enemy.IsTakeDamege);
+        Game.Do("LeftControl x6");
+        Assert.Equal(5, enemy.HP);
+        Game.Do("wait x6");
+        Game.Do("LeftControl x6");
+        Assert.Equal(5, enemy.HP);
+        Assert.False(enemy.IsTakeDamege);
+        Game.Do("wait x20");
+        Game.Do("D x10");
+        Game.Do("LeftControl x6");
+        Game.Do("wait");
+        Assert.False(enemy);
+
+        // Facing left, the box is mirrored and the knockback points left.
+        Game.Do("RightShift");
+        var clone = GameObject.Find("Enemy(Clone)").GetComponent<EnemySet>();
+        while (Player.transform.position.x - clone.transform.position.x > 2) Game.Do("A");
+        Game.Do("wait x20");
+        Game.Do("LeftControl x6");
+        Assert.Equal(20, clone.HP);
+        Assert.True(clone.GetComponent<Rigidbody2D>().linearVelocityX < 0);
+
+        // Hurt, the player can't attack.
+        var timer = Player.GetComponent<PlayerTimer>();
+        while (!timer.InvincibleState) Game.Do("A");
+        Game.Do("LeftControl x10");
+        Assert.False(Player.GetComponent<PlayerAttack>().IsAttack);
+        Assert.Equal(20, clone.HP);
+    }
+
+    [Fact]
+    public void ShotFliesTheWayThePlayerFacesAndHitsEveryEnemyOnItsWay()
+    {
+        Game.Start("SampleScene");
+        Game.Do("S Space");
+        Game.Do("RightShift");
+        Game.Do("RightShift");
+        Game.Do("D x60");
+        Game.Do("wait x30");
+        Game.Do("LeftAlt");
+        var shot = Assert.Single(Object.FindObjectsOfType<ShootObject>());
+        Assert.Equal(10, shot.GetComponent<Rigidbody2D>().linearVelocityX);
+        Assert.Equal(Player.transform.position.y + 0.8f, shot.transform.position.y, 2);
+        Game.Do("LeftAlt");
+        Assert.Single(Object.FindObjectsOfType<ShootObject>());
+        Game.Do("wait x50");
+        Assert.All(Object.FindObjectsOfType<EnemySet>(), e => Assert.Equal(e.name == "Enemy" ? 30 : 25, e.HP));
+        Game.Do("wait x20");
+        Assert.Empty(Object.FindObjectsOfType<ShootObject>());
+        Game.Do("A x5");
+        Game.Do("LeftAlt");
+        Assert.Equal(-10, Assert.Single(Object.FindObjectsOfType<ShootObject>()).GetComponent<Rigidbody2D>().linearVelocityX);
+    }
+
+    [Fact]
+    public void KnightChainsFourAttacksAndStartsOverAfterAPause()
+    {
+        Game.Start("SampleScene");
+        var animator = GameObject.Find("Knight").GetComponent<Animator>();
+        // Attack_n's clip lasts 0.4 + n / 10 s.
+        foreach (var length in new[] { 0.5f, 0.6f, 0.7f, 0.8f, 0.5f, 0.6f })
+        {
+            Game.Do("LeftControl");
+            Assert.Equal(length, animator.GetCurrentAnimatorStateInfo(0).length, 3);
+            Game.Do("wait x20");
+        }
+        Game.Do("wait x40");
+        Game.Do("LeftControl");
+        Assert.Equal(0.5f, animator.GetCurrentAnimatorStateInfo(0).length, 3);
+    }
+
+    [Fact]
+    public void DropdownSampleShowsBothValuesOrAsksForASelection()
+    {
+        Game.Start("SampleScene");
+        Game.Do("select Dropdown 2");
+        Game.Do("select Dropdown Placeholder 1");
+        Assert.Contains("Selected Text: \"Selected values:\\n2 - 1\"", Game.Do("click Show"));
+        Game.Do("select Dropdown Placeholder -1");
+        Assert.Contains("Selected Text: \"Error: Please make a selection\"", Game.Do("click Show"));
+    }
 }
