@@ -53,9 +53,11 @@ public static class Scenes
             YongLadySprite = Make("TalkButton", 4, 2, npc.transform).AddComponent<SpriteRenderer>(),
         });
 
-        var dummy = Enemy("TrainingDall", 8, 0, 110, false);
+        var dummy = Enemy("TrainingDall", 7, 0, 110, false);
+        // Heavy, so that a hit barely moves it: the stand-in's ground has no friction.
+        dummy.GetComponent<Rigidbody2D>().mass = 100;
         dummy.SetActive(false);
-        var dummyArrow = Make("TrainingDallArrow", 8, 2);
+        var dummyArrow = Make("TrainingDallArrow", 7, 2);
         dummyArrow.SetActive(false);
 
         var note = Make("FlyNote", 0, 0);
