@@ -43,7 +43,7 @@ public static class Game
         }
         if (words[0] == "click")
         {
-            Buttons[words[1]]();
+            if (Buttons.TryGetValue(words[1], out var click)) click();
             words.Clear();
         }
         else if (words[0] == "select")

@@ -29,7 +29,7 @@ public static class Scenes
             dropdownWithoutPlaceholder = UI("Dropdown", canvas).AddComponent<TMP_Dropdown>(),
             dropdownWithPlaceholder = UI("Dropdown Placeholder", canvas).AddComponent<TMP_Dropdown>().Set(new { value = -1 }),
         });
-        Portal(-8, 11, false);
+        Portal(-9, 11, false);
         Game.Buttons["Reset"] = manager.OnButtonClicked;
         Game.Buttons["Show"] = sample.OnButtonClick;
     }

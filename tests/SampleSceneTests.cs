@@ -124,8 +124,7 @@ public class SampleSceneTests
     {
         Game.Start("SampleScene");
         var enemy = GameObject.Find("Enemy").GetComponent<EnemySet>();
-        while (enemy.transform.position.x - Player.transform.position.x > 2) Game.Do("D");
-        Game.Do("wait x20");
+        TutorialTests.Walk("D", () => enemy.transform.position.x - Player.transform.position.x < 2);
         Game.Do("LeftControl D x6");
         Assert.Equal(20, enemy.HP);
         Assert.True(enemy.GetComponent<Rigidbody2D>().linearVelocityX > 0);
@@ -148,8 +147,7 @@ public class SampleSceneTests
         // Facing left, the box is mirrored and the knockback points left.
         Game.Do("RightShift");
         var clone = GameObject.Find("Enemy(Clone)").GetComponent<EnemySet>();
-        while (Player.transform.position.x - clone.transform.position.x > 2) Game.Do("A");
-        Game.Do("wait x20");
+        TutorialTests.Walk("A", () => Player.transform.position.x - clone.transform.position.x < 2);
         Game.Do("LeftControl x6");
         Assert.Equal(20, clone.HP);
         Assert.True(clone.GetComponent<Rigidbody2D>().linearVelocityX < 0);

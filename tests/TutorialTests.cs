@@ -8,7 +8,7 @@ public class TutorialTests
     static GameManager Manager => GameManager.instance;
     static Transform Player => GameObject.Find("Player").transform;
 
-    static void Walk(string key, System.Func<bool> until)
+    internal static void Walk(string key, System.Func<bool> until)
     {
         while (!until()) Game.Do(key);
         Game.Do("wait x20");
