@@ -40,7 +40,8 @@ public static class Scenes
         Box(openCollider, 1, 10);
         Common(50, openCollider, Make("Arrow", 21, 2));
         var player = Player(0, 0);
-        // Its Update runs before the NPC's, which takes the press that follows its clear talk.
+        // Made before the NPC, so its Update runs first: in the frame that clears step 4 it starts the
+        // clear talk, and the NPC's own Update then takes that same press.
         var tutorial = Make("TutorialManager", 0, 0).AddComponent<TutorialManager>();
 
         var npc = Make("YoungLady", 4, 0);

@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             Input.Hold(held, press);
             FrameCount++;
-            foreach (var b in Behaviours().Where(b => b.awoken && !b.started))
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.awoken && !b.started))
             {
                 b.started = true;
                 Send(b, "Start");
@@ -89,12 +89,9 @@ namespace UnityEngine
             foreach (var child in objects.Where(x => ReferenceEquals(x.transform.parent, g.transform)).ToList()) Kill(child);
         }
 
-        static List<MonoBehaviour> Behaviours() =>
-            objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
-
         static void Each(string message)
         {
-            foreach (var b in Behaviours())
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
                 if (b.started && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, message);
         }
 
@@ -102,7 +99,7 @@ namespace UnityEngine
         internal static void AwakeAll()
         {
             if (loading > 0) return;
-            foreach (var b in Behaviours().Where(b => !b.awoken))
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.awoken))
             {
                 b.awoken = true;
                 Send(b, "Awake");
