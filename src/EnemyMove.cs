@@ -57,9 +57,10 @@ public class EnemyMove : MonoBehaviour
         else
         {
             // Xspeed is the target speed minus the current velocity. Applied as an impulse, it
-            // cancels the difference in one step for a unit-mass body. Nothing is pushed while the
-            // damage stun is active.
+            // cancels the difference in one step for a unit-mass body, so it is used once until
+            // Update works it out again. Nothing is pushed while the damage stun is active.
             rb.AddForce(Vector2.right * Xspeed, ForceMode2D.Impulse);
+            Xspeed = 0;
         }
     }
     void LateUpdate()
@@ -128,7 +129,7 @@ public class EnemyMove : MonoBehaviour
 
     void IsPlayerInRange()
     {
-        Collider2D[] checkPoland = Physics2D.OverlapBoxAll(PlayerRangePos, PlayerRangeSize, 0);
+        Collider2D[] checkPoland = Physics2D.OverlapBoxAll((Vector2)transform.position + PlayerRangePos, PlayerRangeSize, 0);
 
         foreach (Collider2D Po in checkPoland)
         {

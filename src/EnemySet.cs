@@ -69,6 +69,7 @@ public class EnemySet : MonoBehaviour
     public void TakeDamege(float Damege, Vector2 knockbackPower)
     {
         HP -= Damege;
+        StopAllCoroutines();
         StartCoroutine(DisAbleMove());
         EnemyRig.AddForce(knockbackPower, ForceMode2D.Impulse);
     }

@@ -240,7 +240,7 @@ public class GameManager : MonoBehaviour
     }
     public void LoadTime()
     {
-        Player = GameObject.Find("Player");
+        if (!Player) Player = GameObject.Find("Player");
         // A missing "Time" key yields the player's full Player_time.
         float Time = PlayerPrefs.GetFloat("Time", Player.GetComponent<PlayerTimer>().Player_time);
         Player.GetComponent<PlayerTimer>().time = Time;

@@ -168,7 +168,6 @@ public class PlayerAttack : MonoBehaviour
             {
                 return;
             }
-            IsAttack = false;
             if (IsAttack == true)
             {
                 Gizmos.color = Color.red;

@@ -140,9 +140,7 @@ public class PlayerMovement : MonoBehaviour
                 {
                     PlayerAni.SetTrigger("Drop Part 1");
                 }
-                // This also holds for every negative velocity, so both drop triggers are set while
-                // falling.
-                if (PlayerRigidbody.linearVelocityY < 4)
+                if (PlayerRigidbody.linearVelocityY < -4)
                 {
                     PlayerAni.SetTrigger("Drop Part 2");
                 }
@@ -158,7 +156,7 @@ public class PlayerMovement : MonoBehaviour
                 {
                     PlayerAni.SetTrigger("Jump Part 2");
                 }
-                if(PlayerRigidbody.linearVelocityY < 2 && PlayerRigidbody.linearVelocityY > 4)
+                if(PlayerRigidbody.linearVelocityY < 2 && PlayerRigidbody.linearVelocityY > 0)
                 {
                     PlayerAni.SetTrigger("Jump Part 3");
                 }

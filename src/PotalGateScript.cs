@@ -40,9 +40,8 @@ public class PotalGateScript : MonoBehaviour
             IsTalk = true;
         }
 
-        // With TouchIsTeleport, any collider entering the trigger starts the teleport; the Player
-        // tag is not checked here.
-        if(TouchIsTeleport)
+        // With TouchIsTeleport, the player entering the trigger starts the teleport.
+        if(TouchIsTeleport && collision.tag == "Player")
         {
             IsTeleport = true;
         }

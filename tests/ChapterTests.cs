@@ -40,6 +40,11 @@ public class ChapterTests
         Assert.True(Manager.IsClear);
         Assert.Null(GameObject.Find("OpenCollider"));
         Assert.True(GameObject.Find("Arrow"));
+        // A shot that flies into the touch portal doesn't take it.
+        TutorialTests.Walk("D", () => X > 16);
+        Game.Do("LeftAlt");
+        Game.Do("wait x120");
+        Assert.Equal("Chapter 1.1", Scene);
 
         TutorialTests.Walk("D", () => X > 21.8f);
         float time = Timer.time;
@@ -74,6 +79,13 @@ public class ChapterTests
         Game.Do("wait");
         Assert.Equal("Chapter 1.1", Scene);
         Assert.Equal(Timer.time, PlayerPrefs.GetFloat("Time", 0), 0.05);
+
+        // A player found by its tag under another name gets the saved time too.
+        Game.Start("SampleScene");
+        Timer.name = "Hero";
+        PlayerPrefs.SetFloat("Time", 42);
+        Game.Do("wait x2");
+        Assert.Equal(42, GameObject.FindWithTag("Player").GetComponent<PlayerTimer>().time, 0.1);
     }
 
     [Fact]

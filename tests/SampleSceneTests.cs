@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,21 @@ public class SampleSceneTests
         Assert.True(Body.linearVelocityX < -2);
         Assert.True(Player.GetComponent<SpriteRenderer>().flipX);
         Game.Do("wait x40");
+
+        // Jump Part 3 comes on the way up; Drop Part 2 only once the fall is faster than 4.
+        var animator = Player.GetComponent<Animator>();
+        animator.AddClip("Jump Part 3", 0.3f);
+        animator.AddClip("Drop Part 2", 0.4f);
+        Game.Do("Space");
+        var seen = new System.Collections.Generic.List<(float vy, float clip)>();
+        for (int i = 0; i < 90; i++)
+        {
+            Game.Do("wait");
+            seen.Add((Body.linearVelocityY, animator.GetCurrentAnimatorStateInfo(0).length));
+        }
+        Assert.Contains(seen, s => s.vy > 0 && s.clip == 0.3f);
+        Assert.Contains(seen, s => s.vy < -4 && s.clip == 0.4f);
+        Assert.DoesNotContain(seen.TakeWhile(s => s.vy > -4), s => s.clip == 0.4f);
 
         Game.Do("Space x5");
         Assert.Equal("Fly", State);
@@ -137,8 +153,10 @@ public class SampleSceneTests
         Game.Do("wait x6");
         Game.Do("LeftControl x6");
         Assert.Equal(5, enemy.HP);
-        Assert.False(enemy.IsTakeDamege);
+        // The second hit's stun runs its own full length.
+        Assert.True(enemy.IsTakeDamege);
         Game.Do("wait x20");
+        Assert.False(enemy.IsTakeDamege);
         Game.Do("D x10");
         Game.Do("LeftControl x6");
         Game.Do("wait");

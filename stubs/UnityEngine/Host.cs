@@ -130,6 +130,12 @@ namespace UnityEngine
             return new Coroutine();
         }
 
+        /// <summary>An owner of null takes the routine out on the next frame.</summary>
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (var r in routines.Where(r => r.owner == owner)) r.owner = null;
+        }
+
         static bool Advance(Routine r)
         {
             try

@@ -143,6 +143,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Host.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
