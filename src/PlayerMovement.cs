@@ -197,18 +197,18 @@ public class PlayerMovement : MonoBehaviour
       
         Debug.Log(OverObject);
 
-        bool isOnlyNPC = false;
-         // Despite its name, isOnlyNPC becomes true when the probe touches anything that is
-         // neither an NPC nor an Enemy, meaning the player is grounded.
+        bool isGround = false;
+         // The player is grounded when the probe touches anything that is neither an NPC nor an
+         // Enemy.
          foreach(Collider2D i in OverObject)
         {
             if (i.tag != "NPC" && i.tag != "Enemy")
             {
-                isOnlyNPC = true;
+                isGround = true;
             }
         }
 
-        if (isOnlyNPC)
+        if (isGround)
         {
             // This refreshes coyote time. After leaving the ground, a jump stays possible until
             // this counts down to 0.
