@@ -129,11 +129,11 @@ public class EnemyMove : MonoBehaviour
 
     void IsPlayerInRange()
     {
-        Collider2D[] checkPoland = Physics2D.OverlapBoxAll((Vector2)transform.position + PlayerRangePos, PlayerRangeSize, 0);
+        Collider2D[] RangeObjects = Physics2D.OverlapBoxAll((Vector2)transform.position + PlayerRangePos, PlayerRangeSize, 0);
 
-        foreach (Collider2D Po in checkPoland)
+        foreach (Collider2D Obj in RangeObjects)
         {
-            if (Po.CompareTag("Player"))
+            if (Obj.CompareTag("Player"))
             {
                 Debug.Log("Player 발견");
             }
