@@ -10,7 +10,7 @@ public class ShootAttack : MonoBehaviour
     [SerializeField] Vector2 Direction;
 
     float Timer;
-    float Y;
+    float Facing;
 
     SpriteRenderer SPR;
     
@@ -25,14 +25,14 @@ public class ShootAttack : MonoBehaviour
     void Update()
     {
         // The shot direction is mirrored to match the way the sprite faces.
-        Y = SPR.flipX == true ? -1f: 1;
+        Facing = SPR.flipX == true ? -1f: 1;
         Timer += Time.deltaTime;
         if (Input.GetButtonDown("Fire2") && Timer > CoolTime)
         {
-            GameObject i = Instantiate(ShootObject, (Vector2)transform.position + Pos, Quaternion.identity);
-            i.GetComponent<ShootObject>().Damege = Damege;
-            i.GetComponent<Rigidbody2D>().linearVelocity = Direction * Y;
-            i.GetComponent<ShootObject>().destroyTime = destroyTime;
+            GameObject Shot = Instantiate(ShootObject, (Vector2)transform.position + Pos, Quaternion.identity);
+            Shot.GetComponent<ShootObject>().Damege = Damege;
+            Shot.GetComponent<Rigidbody2D>().linearVelocity = Direction * Facing;
+            Shot.GetComponent<ShootObject>().destroyTime = destroyTime;
 
             Timer = 0;
         }
