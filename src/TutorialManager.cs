@@ -15,9 +15,9 @@ public class TutorialManager : MonoBehaviour
     [SerializeField]public bool IsClear;
     [SerializeField] private TalkDate TutorialClearTalkDete;
     bool ClearTalkStart;
-    bool ClearTalkStart2;
+    bool ClearSwapEnd;
     public Transform PlayerPoint;
-    bool one;
+    bool ClearHoldEnd;
 
 
 
@@ -388,7 +388,7 @@ public class TutorialManager : MonoBehaviour
         {
             // TalkLine returning to 0 after the clear dialogue started means it has closed, so the
             // screen fades to black.
-            if (GameManager.instance.TalkLine == 0 && !ClearTalkStart2)
+            if (GameManager.instance.TalkLine == 0 && !ClearSwapEnd)
             {
                 GameManager.instance.FadeIn();
                 YoungLady.GetComponent<YongLady>().ableTalk = false;
@@ -396,12 +396,12 @@ public class TutorialManager : MonoBehaviour
 
             // The screen is held fully black for 2 seconds before the player moves, the note
             // replaces the NPC, and the fade reverses.
-            if (GameManager.instance.Fade_A >= 1f && !ClearTalkStart2)
+            if (GameManager.instance.Fade_A >= 1f && !ClearSwapEnd)
             {
                 ActionTimer += Time.deltaTime;
                 if(ActionTimer >= 2f)
                 {
-                    ClearTalkStart2 = true;
+                    ClearSwapEnd = true;
                     Player.transform.position = PlayerPoint.position;
                     // The note appears where the NPC stood.
                     FlyNote.transform.position = YoungLady.transform.position;
@@ -414,18 +414,18 @@ public class TutorialManager : MonoBehaviour
 
             // GameManager.IsTalk is held true for 2 seconds after the swap. After that, every
             // frame sets it false and keeps the note's arrow on.
-            if (ClearTalkStart2)
+            if (ClearSwapEnd)
             {
-                if(!one)
+                if(!ClearHoldEnd)
                 {
                     GameManager.instance.IsTalk = true;
                     ActionTimer += Time.deltaTime;
                     if(ActionTimer > 2f)
                     {
-                        one = true;
+                        ClearHoldEnd = true;
                     }
                 }
-                else if(one)
+                else if(ClearHoldEnd)
                 {
                     GameManager.instance.IsTalk = false;
                     FlyNote.GetComponent<Note>().ActiveArrow();
