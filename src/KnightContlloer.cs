@@ -19,8 +19,7 @@ public class KnightContlloer : MonoBehaviour
         {
             Attack();
         }
-        var state = Ani.GetCurrentAnimatorStateInfo(0);
-        float length = state.length;
+        float length = Ani.GetCurrentAnimatorStateInfo(0).length;
 
         Debug.Log(length);
 
